@@ -1,0 +1,9 @@
+public enum eInputMode : int
+{
+	turnTouchButton,
+	turnAccelerometer,
+	turnTouchArea,
+	accelerateTouchButton,
+	accelerateAutomatic,
+	accelerateTouchArea,
+}

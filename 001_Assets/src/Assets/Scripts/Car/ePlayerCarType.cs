@@ -1,0 +1,11 @@
+using UnityEngine;	
+
+public enum ePlayerCarType : int
+{
+	CarPontiac,
+	CarShelby,
+	CarMercedes,
+	CarMcLaren,
+	CarBugatti,
+	MaxCars
+}

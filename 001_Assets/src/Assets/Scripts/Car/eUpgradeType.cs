@@ -1,0 +1,6 @@
+public enum eUpgradeType : int
+{
+	Engine,
+	Handling,
+	Brake
+}

@@ -1,0 +1,5 @@
+public struct sInputMode
+{
+	public eInputMode accelerateMode;
+	public eInputMode turnMode;
+}

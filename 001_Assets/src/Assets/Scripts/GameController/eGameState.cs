@@ -1,0 +1,10 @@
+using UnityEngine;
+
+public enum eGameState : int
+{
+	play,
+	end,
+	pause,
+	begin,
+	revive
+}

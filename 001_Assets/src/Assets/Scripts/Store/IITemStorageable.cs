@@ -1,0 +1,8 @@
+namespace Market {
+	public interface IItemStorageable 
+	{
+		SimpleJSON.JSONNode Node();
+		void Parse(SimpleJSON.JSONNode node);
+	}
+
+}

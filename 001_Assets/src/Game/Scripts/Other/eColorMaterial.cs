@@ -1,0 +1,8 @@
+using UnityEngine;
+
+public enum eColorMaterial : int
+{
+	Rojo,
+	Azul,
+	Verde
+}

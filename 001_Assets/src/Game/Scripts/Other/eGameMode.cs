@@ -1,0 +1,8 @@
+using UnityEngine;
+
+public enum eGameMode : int
+{
+	OneWay,
+	TwoWay,
+	Race
+}

@@ -1,0 +1,12 @@
+using UnityEngine;
+
+public enum eRoadType : int
+{
+	RoadField,
+	RoadFieldEnd,
+	RoadConstruction,
+	RoadBridge,
+	RoadBridgeEnd,
+	RoadCity,
+	RoadPort,
+}
