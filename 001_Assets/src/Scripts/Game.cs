@@ -314,7 +314,7 @@ public class Game : MonoBehaviour
 
 	private void updateCountDown(){
 		
-		if (_countDownTime > 0.000005f) {
+		if (_countDownTime >= 1f) {
 			_countDownTime = 0;
 			_countDownCount++;
 			GameObject countDownObj = GameObject.Find ("CountDown");
@@ -338,7 +338,7 @@ public class Game : MonoBehaviour
 
 		//time
 		if (Time.deltaTime < 0.0001f) {
-			_countDownTime += Time.deltaTime;
+			_countDownTime += Time.unscaledDeltaTime;
 		}
 
 	}

@@ -164,7 +164,7 @@ public class CarController : MonoBehaviour {
 				audio.pitch = 2;
 			}
 			
-			if(_game.getGameState() == eGameState.Running)
+			if(_game.getGameState() == eGameState.play)
 			{
 				if(inputer.horn)
 				{
@@ -324,7 +324,7 @@ public class CarController : MonoBehaviour {
 	private void limitMovements()
 	{
 		float velocidadX = rigidbody.velocity.x ;
-		if(_game.getGameState() == eGameState.Running)
+		if(_game.getGameState() == eGameState.play)
 		{
 			float xVelocidadMin = 5 ;
 			if(rigidbody.velocity.z < xVelocidadMin)

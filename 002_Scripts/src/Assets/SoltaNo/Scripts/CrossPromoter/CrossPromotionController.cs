@@ -3,7 +3,6 @@ using System.Collections;
 using System.Collections.Generic;
 using BxLib.BxAds;
 using BxLib.BxAds.CrossPromotion;
-using MiniJSON;
 
 public class CrossPromotionController : MonoBehaviour
 {

@@ -1,0 +1,25 @@
+// Stand-in for the Unity engine: WWW, a real HTTP GET on a background task (3 s timeout); failures set error, never throw.
+using System;
+using System.Net.Http;
+using System.Threading.Tasks;
+
+namespace UnityEngine
+{
+	public class WWW : IDisposable
+	{
+		static readonly HttpClient http = new HttpClient { Timeout = TimeSpan.FromSeconds(3) };
+		readonly Task<string> task;
+		public readonly string url;
+
+		public WWW(string url)
+		{
+			this.url = url;
+			task = Task.Run(() => http.GetStringAsync(url));
+		}
+
+		public bool isDone { get { return task.IsCompleted; } }
+		public string text { get { return task.IsCompletedSuccessfully ? task.Result : ""; } }
+		public string error { get { return !task.IsCompleted || task.IsCompletedSuccessfully ? null : task.Exception?.InnerException?.Message ?? "canceled"; } }
+		public void Dispose() { }
+	}
+}
