@@ -36,10 +36,7 @@ namespace Player
 			Add<IACarSpawner>(spawner, "m_mask", ~0, "RaceModeOptions", new IACarSpawner.IACarSpawnerOptions { CantidadAutos = 4, LargoRoad = 200 },
 				"TimeModeOptions", new IACarSpawner.IACarSpawnerOptions { CantidadAutos = 6, LargoRoad = 200 });
 
-			GameObject cam = Obj("Main Camera", null, Width / 2, 3, 43);
-			cam.tag = "MainCamera";
-			cam.AddComponent<Camera>();
-			cam.AddComponent<CameraController>();
+			GameObject cam = MainCamera(Width / 2, 3, 43);
 			// the zone that takes away the traffic the player left behind: 22 to 42 m behind the car (the camera
 			// follows 7 m behind), kinematic so that it meets the traffic, which has no rigidbody
 			GameObject delete = Obj("IACarDelete", cam.transform, 0, -1.8f, -25);
