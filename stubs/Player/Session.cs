@@ -54,7 +54,7 @@ namespace Player
 				case "tap": Touch(a[1], 0, 0); break;
 				case "hold": Touch(a[1], F(a[2]), 0); break;
 				case "drag": Touch(a[1], 0, F(a[2])); break;
-				case "back": Input.SetKeyDown(KeyCode.Escape); Host.Frame(); break;
+				case "back": Input.SetKeyDown(KeyCode.Escape); Host.Frame(); Host.Frame(); break;
 				case "tilt": Input.SetAcceleration(new Vector3(F(a[1]), 0, -1)); break;
 				case "pause": Host.ApplicationPause(true); Host.Frame(); Host.ApplicationPause(false); Host.Frame(); break;
 				case "wait": for (int i = N(F(a[1])); i > 0; i--) Host.Frame(); break;

@@ -278,7 +278,7 @@ namespace UnityEngine
 					continue;
 				}
 				object w = c.wait;
-				if (w is WaitForEndOfFrame ? endOfFrame : !endOfFrame && (w is WWW www ? www.isDone : w is Coroutine o ? o.done : c.frame < Time.frameCount))
+				if (w is WaitForEndOfFrame ? endOfFrame : !endOfFrame && (w is WWW www ? www.Finish() : w is Coroutine o ? o.done : c.frame < Time.frameCount))
 					Step(c);
 			}
 			routines.RemoveAll(c => c.done);

@@ -1,4 +1,4 @@
-// Stand-in for the Unity engine: WWW, a real HTTP GET on a background task (3 s timeout); failures set error, never throw.
+// Stand-in for the Unity engine: WWW, a real HTTP GET on a background task (3 s timeout); failures set error, never throw; a coroutine's frame waits for the answer.
 using System;
 using System.Net.Http;
 using System.Threading.Tasks;
@@ -18,6 +18,8 @@ namespace UnityEngine
 		}
 
 		public bool isDone { get { return task.IsCompleted; } }
+		// the frame that waits on the request waits for its answer, as real time would pass in the game
+		internal bool Finish() { Task.WhenAny(task).Wait(); return true; }
 		public string text { get { return task.IsCompletedSuccessfully ? task.Result : ""; } }
 		public string error { get { return !task.IsCompleted || task.IsCompletedSuccessfully ? null : task.Exception?.InnerException?.Message ?? "canceled"; } }
 		public void Dispose() { }
