@@ -19,7 +19,7 @@ namespace UnityEngine
 
 		public bool isDone { get { return task.IsCompleted; } }
 		// the frame that waits on the request waits for its answer, as real time would pass in the game
-		internal bool Finish() { Task.WhenAny(task).Wait(); return true; }
+		internal bool Finish() { Task.WhenAny(task).Wait(); return isDone; }
 		public string text { get { return task.IsCompletedSuccessfully ? task.Result : ""; } }
 		public string error { get { return !task.IsCompleted || task.IsCompletedSuccessfully ? null : task.Exception?.InnerException?.Message ?? "canceled"; } }
 		public void Dispose() { }
