@@ -12,8 +12,9 @@ namespace RaceTheTraffic.Tests
 		public class Hits : MonoBehaviour
 		{
 			public List<string> Log = new List<string>();
+			public Vector3 StayNormal;
 			void OnUnscaledCollisionEnter(UnscaledCollision c) { Log.Add("Enter " + Mathf.Round(c.normal.x)); }
-			void OnUnscaledCollisionStay(UnscaledCollision c) { Log.Add("Stay " + Mathf.Round(c.normal.x)); }
+			void OnUnscaledCollisionStay(UnscaledCollision c) { Log.Add("Stay " + Mathf.Round(c.normal.x)); StayNormal = c.normal; }
 			void OnUnscaledCollisionExit(UnscaledCollision c) { Log.Add("Exit"); }
 		}
 
@@ -47,6 +48,12 @@ namespace RaceTheTraffic.Tests
 			p.Run("wait 0.3");
 			Assert.Equal(-3.1f, a.transform.position.x, 2);
 			Assert.Equal(n, a.Log.Count + b.Log.Count);
+			// one that slides up along the other while they touch: the stay carries the normal of the moment
+			Hits c = Ball(-1), d = Ball(-0.2f);
+			p.Run("wait 0.1");
+			d.GetComponent<UnscaledPhysicsObject>().velocity = new Vector3(0, 3, 0);
+			p.Run("wait 0.15");
+			Assert.True(c.StayNormal.y < -0.3f, c.StayNormal.ToString());
 			Play.NoErrors();
 		}
 

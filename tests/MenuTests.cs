@@ -244,6 +244,12 @@ namespace RaceTheTraffic.Tests
 			Assert.False(CrossPromotionManager.GetInstance().isInBubbleMode);
 			Assert.DoesNotContain("button background", p.Look());
 			Play.NoErrors();
+			// the first promotion's bubble gone while it still moves to its dock: no script error, no bubble mode
+			p = new Play().Run("wait 2");
+			Object.Destroy(GameObject.Find("Bubble(Clone)"));
+			p.Run("wait 1.5");
+			Assert.False(CrossPromotionManager.GetInstance().isInBubbleMode);
+			Play.NoErrors();
 		}
 
 		[Fact]

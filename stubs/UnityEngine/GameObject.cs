@@ -48,6 +48,8 @@ namespace UnityEngine
 
 		public T GetComponent<T>()
 		{
+			if (dead)
+				throw new InvalidOperationException("The object of type GameObject has been destroyed but you are still trying to access it.");
 			foreach (Component c in comps)
 				if (c is T t)
 					return t;

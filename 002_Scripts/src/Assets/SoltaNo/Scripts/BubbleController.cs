@@ -217,7 +217,7 @@ public class BubbleController : MonoBehaviour
 
 		float perc = 0f;
 
-		while(perc <= 1f) {
+		while(perc < 1f) {
 			perc = Mathf.Clamp01(elapsed / zoomTime);
 			float scale = transform.localScale.x;
 			transform.localScale = Vector3.one * Mathf.Lerp(scale, finalScale, perc);

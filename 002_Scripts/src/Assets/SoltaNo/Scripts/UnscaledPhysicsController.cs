@@ -9,7 +9,7 @@ public class UnscaledCollision
 	public readonly UnscaledPhysicsObject otherObject;
 	public readonly UnscaledPhysicsObject thisObject;
 	public readonly Vector3 relativeVelocity;
-	private float initialCollitionTime;
+	internal float initialCollitionTime;
 
 	public UnscaledCollision(Vector3 point, Vector3 normal, UnscaledPhysicsObject otherObject, UnscaledPhysicsObject thisObject)
 	{
@@ -114,8 +114,10 @@ public class UnscaledPhysicsController : MonoBehaviour
 	void Contact(HashSet<UnscaledCollision> collisions, UnscaledCollision collision) {
 		UnscaledCollision enter;
 		if(_collisions.TryGetValue(collision, out enter)) {
-			collisions.Add(enter);
-			enter.thisObject.SendMessage("OnUnscaledCollisionStay", enter);
+			// a stay carries this frame's point, normal and velocities, timed from the enter
+			collision.initialCollitionTime = enter.initialCollitionTime;
+			collisions.Add(collision);
+			collision.thisObject.SendMessage("OnUnscaledCollisionStay", collision);
 		} else {
 			collisions.Add(collision);
 			collision.thisObject.SendMessage("OnUnscaledCollisionEnter", collision);

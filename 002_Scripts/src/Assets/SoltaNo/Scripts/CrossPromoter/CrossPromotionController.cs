@@ -533,7 +533,7 @@ public class CrossPromotionController : MonoBehaviour
 		urlSplit = theAd.url.Split('/');
 		string destName = string.Empty;
 		try {
-			destName = urlSplit[urlSplit.Length - 1].Substring(urlSplit[urlSplit.Length - 1].LastIndexOf("id=")+3);
+			destName = urlSplit[urlSplit.Length - 1].LastIndexOf("id=") < 0 ? theAd.imageUrl : urlSplit[urlSplit.Length - 1].Substring(urlSplit[urlSplit.Length - 1].LastIndexOf("id=")+3);
 		} catch {
 			destName = theAd.imageUrl;
 		}
@@ -592,7 +592,7 @@ public class CrossPromotionController : MonoBehaviour
 			yield return null;
 		}
 
-		if(_firstBubble) {
+		if(_firstBubble && bubble) {
 			_firstBubble = false;
 			bubble.GetComponent<AdBubbleEventHandler>().OnClick();
 		}
