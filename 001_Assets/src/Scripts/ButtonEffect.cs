@@ -79,8 +79,6 @@ public class ButtonEffect : MonoBehaviour {
 	void OnPointerStay( Vector3 pointer )
 	{
 
-		pressed = false;
-
 		Ray ray = _camera.ScreenPointToRay(pointer);
 				
 		RaycastHit hit = new RaycastHit();

@@ -41,7 +41,7 @@ public class DebugGui : MonoBehaviour {
 	{
 		Debug.ActivateLog();
 		_menu.SetActive(false);
-		_text.transform.localScale = _text.transform.localScale * PlayerPrefs.GetFloat("DebugText_Size",1);
+		_text.transform.localScale = _text.transform.localScale.normalized * PlayerPrefs.GetFloat("DebugText_Size",_text.transform.localScale.magnitude);
 		_textFPS.SetActive(PlayerPrefs.GetInt("DebugText_Active",0)==1 ? true : false); 
 		_text.gameObject.SetActive(PlayerPrefs.GetInt("DebugText_Active",0)==1 ? true : false);
 	}

@@ -11,7 +11,7 @@ public class IACarsPool{
 		while(cont < pCant){
 			foreach(GameObject iaCarPrefab in GameObject.FindWithTag("PrefabsList").GetComponent<PrefabsList>().getIACarsList()){
 				if(cont < pCant){
-					pool[cont] = (GameObject) GameObject.Instantiate(iaCarPrefab, new Vector3(0, 0, 0), new Quaternion(0, 0, 0, 0));
+					pool[cont] = (GameObject) GameObject.Instantiate(iaCarPrefab, new Vector3(0, 0, 0), Quaternion.identity);
                     pool[cont].transform.parent = _tmp.transform;
 				}
 				cont++;
