@@ -113,15 +113,14 @@ public class UnscaledPhysicsController : MonoBehaviour
 
 	void Contact(HashSet<UnscaledCollision> collisions, UnscaledCollision collision) {
 		UnscaledCollision enter;
+		string message = "OnUnscaledCollisionEnter";
 		if(_collisions.TryGetValue(collision, out enter)) {
 			// a stay carries this frame's point, normal and velocities, timed from the enter
 			collision.initialCollitionTime = enter.initialCollitionTime;
-			collisions.Add(collision);
-			collision.thisObject.SendMessage("OnUnscaledCollisionStay", collision);
-		} else {
-			collisions.Add(collision);
-			collision.thisObject.SendMessage("OnUnscaledCollisionEnter", collision);
+			message = "OnUnscaledCollisionStay";
 		}
+		collisions.Add(collision);
+		collision.thisObject.SendMessage(message, collision);
 	}
 
 	// a circle against a circle or a box in x-y; the normal points from b to a
