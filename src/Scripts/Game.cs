@@ -343,7 +343,7 @@ public class Game : MonoBehaviour
 
 	}
 	private void Update(){
-		if ((int)getGameState() == (int)eGameState.play) {
+		if (getGameState() == eGameState.play) {
 			//actualizo los datos del jugador
 			UpdateInGamePlayerCarData ();
 
@@ -672,7 +672,7 @@ public class Game : MonoBehaviour
 	{
 	    if (pauseStatus && !viendoVideo) 
 	    {
-			if((int)getGameState() == (int) eGameState.play || getGameState() == eGameState.begin)
+			if(getGameState() == eGameState.play || getGameState() == eGameState.begin)
 			{
 				setGameState (eGameState.pause);
 			}

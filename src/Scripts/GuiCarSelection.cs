@@ -114,7 +114,7 @@ public class GuiCarSelection : MonoBehaviour
 		Ray ray = cam.ScreenPointToRay(position);
 		RaycastHit hit = new RaycastHit();
 		
-		bool isCollider = Physics.Raycast (ray, out hit, 10f, (int)Layer);
+		bool isCollider = Physics.Raycast (ray, out hit, 10f, Layer);
 				
 				if (isCollider) {
 					GameObject target = hit.transform.gameObject;
@@ -208,7 +208,7 @@ public class GuiCarSelection : MonoBehaviour
 				Ray ray = cam.ScreenPointToRay(position);
 				RaycastHit hit = new RaycastHit();
 				
-				bool isCollider = Physics.Raycast (ray, out hit, 10f, (int)Layer);
+				bool isCollider = Physics.Raycast (ray, out hit, 10f, Layer);
 				
 				if (isCollider) {
 					GameObject target = hit.transform.gameObject;

@@ -178,7 +178,7 @@ public class IACarController : MonoBehaviour {
 		_startRayPos.y = 4; /// empiezan detectar desde la altura
 
 		RaycastHit[] _hits;
-		_hits = Physics.RaycastAll(_startRayPos, _direction, _distanciaMinima, (int) m_mask);
+		_hits = Physics.RaycastAll(_startRayPos, _direction, _distanciaMinima, m_mask);
 		foreach (RaycastHit _hit in _hits){
 			if (_hit.collider.gameObject != gameObject){ // si no se detecta asi mismo
 				if (_hit.collider.gameObject.tag == "IACar"){// y se detecta algun auto
@@ -203,7 +203,7 @@ public class IACarController : MonoBehaviour {
 			_distanciaMinima = 60f;			
 		}
 		_startRayPos.y = .5f; /// empiezan detectar desde la altura, aumentar la altura si la rampa es muy pronunciada
-		_hits = Physics.RaycastAll(_startRayPos, _direction, _bc.size.z + _distanciaMinima, (int) m_mask);
+		_hits = Physics.RaycastAll(_startRayPos, _direction, _bc.size.z + _distanciaMinima, m_mask);
 		foreach (RaycastHit _hit in _hits){
 			if (_hit.collider.gameObject != gameObject){ // si no se detecta asi mismo
 				if (_hit.collider.gameObject.tag == "IACar"){// y se detecta algun auto
@@ -247,7 +247,7 @@ public class IACarController : MonoBehaviour {
 			}
 			
 			RaycastHit[] _hits;
-			_hits = Physics.RaycastAll(_startRayPos, _direction, Mathf.Abs(_startRayPos.x - _targetPos), (int) m_mask);
+			_hits = Physics.RaycastAll(_startRayPos, _direction, Mathf.Abs(_startRayPos.x - _targetPos), m_mask);
 			if (_hits.Length > 0){
 				foreach (RaycastHit _hit in _hits){
 					if (_hit.collider.gameObject != gameObject){ // si no se detecta asi mismo
@@ -258,7 +258,7 @@ public class IACarController : MonoBehaviour {
 			}else{
 				/// me fijo a los autos que estan a los lados a lo largo de todo el auto
 				_startRayPos.x = _targetPos;
-				_hits = Physics.RaycastAll(_startRayPos, Vector3.forward, _bc.size.z * 1.5f, (int) m_mask);
+				_hits = Physics.RaycastAll(_startRayPos, Vector3.forward, _bc.size.z * 1.5f, m_mask);
 				if (_hits.Length > 0){
 					foreach (RaycastHit _hit in _hits){
 						if (_hit.collider.gameObject != gameObject){ // si no se detecta asi mismo

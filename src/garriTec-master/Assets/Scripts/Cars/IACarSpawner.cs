@@ -66,7 +66,7 @@ public class IACarSpawner : MonoBehaviour {
 		if(_gameMode == eGameMode.Race){
 			_spawnIACarsNumber = _modeOptions.CantidadAutos;
 		}else{
-			_spawnIACarsNumber = Mathf.Floor(((float)_modeOptions.CantidadAutos) + transform.position.z*0.0002f);
+			_spawnIACarsNumber = Mathf.Floor(_modeOptions.CantidadAutos + transform.position.z*0.0002f);
 		}
 		for (int i = 0; i < _spawnIACarsNumber; i++){
 			_carril =  UnityEngine.Random.Range(0, _game.CantidadCarriles) +1;
