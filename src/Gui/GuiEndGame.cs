@@ -116,8 +116,7 @@ public class GuiEndGame : MonoBehaviour, BxLib.BxAds.IBXListener
 		}
 
 		
-		Game game = GameObject.Find("Game").GetComponent<Game>();
-		_CoinsRewards = game.getEarnedCoins();
+		_CoinsRewards = _game.getEarnedCoins();
 		
 	}
 
@@ -167,7 +166,7 @@ public class GuiEndGame : MonoBehaviour, BxLib.BxAds.IBXListener
 	
 	void BtnRestart(bool b)
 	{		
-		_game.GetComponent<Game>().init();
+		_game.init();
 	}
 	
 	void OnPointerUp(Vector3 position)
@@ -257,7 +256,7 @@ public class GuiEndGame : MonoBehaviour, BxLib.BxAds.IBXListener
 	private void goRestart()
 	{
 		
-		_game.GetComponent<Game>().init();
+		_game.init();
 	}
 	
 	
@@ -282,8 +281,7 @@ public class GuiEndGame : MonoBehaviour, BxLib.BxAds.IBXListener
 	
 	private void CoinsRewards()
 	{
-		Game game = GameObject.Find("Game").GetComponent<Game>();
-		_CoinsRewards = game.getEarnedCoins();
+		_CoinsRewards = _game.getEarnedCoins();
 
 
 		_btn_adsReward.SetActive (false);

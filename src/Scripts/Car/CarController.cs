@@ -689,12 +689,12 @@ public class CarController : MonoBehaviour {
 					if(hit.collider.gameObject.transform.position.z > transform.position.z )
 					{
 						
-						return tmpDistancia = hit.collider.gameObject.transform.position.z - transform.position.z ;
+						return hit.collider.gameObject.transform.position.z - transform.position.z ;
 					}
 				}
 				else if(hit.collider.gameObject.tag == "PlayerCar")
 				{ 
-					return tmpDistancia = hit.collider.gameObject.transform.position.z - transform.position.z + 100;
+					return hit.collider.gameObject.transform.position.z - transform.position.z + 100;
 				}
 				
 			}
@@ -715,12 +715,12 @@ public class CarController : MonoBehaviour {
 					if(hit.collider.gameObject.transform.position.z > transform.position.z )
 					{
 						
-						return tmpDistancia = hit.collider.gameObject.transform.position.z - transform.position.z;
+						return hit.collider.gameObject.transform.position.z - transform.position.z;
 					}
 				}
 				else if(hit.collider.gameObject.tag == "PlayerCar")
 				{ 
-					return tmpDistancia = hit.collider.gameObject.transform.position.z - transform.position.z + 100 ;
+					return hit.collider.gameObject.transform.position.z - transform.position.z + 100 ;
 				}
 				
 			}
@@ -742,12 +742,12 @@ public class CarController : MonoBehaviour {
 					if(hit.collider.gameObject.transform.position.z > transform.position.z )
 					{
 						
-						return tmpDistancia = hit.collider.gameObject.transform.position.z - transform.position.z;
+						return hit.collider.gameObject.transform.position.z - transform.position.z;
 					}
 				}
 				else if(hit.collider.gameObject.tag == "PlayerCar")
 				{ 
-					return tmpDistancia = hit.collider.gameObject.transform.position.z - transform.position.z + 100 ;
+					return hit.collider.gameObject.transform.position.z - transform.position.z + 100 ;
 				}
 				
 			}
