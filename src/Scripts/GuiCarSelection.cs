@@ -394,7 +394,7 @@ public class GuiCarSelection : MonoBehaviour
 		float actualCoins = Market.Store.Instance.FindCoin().Stock;
 
 		string upgradePrice = string.Empty;
-		if( pUpgradeTicket.upgradeLevel < 3 )
+		if( pUpgradeTicket.upgradeLevel < Market.TicketCarUpgrade.MaxLevel )
 			upgradePrice = pUpgradeTicket.actualPrice.ToString("n0");
 		
 		switch( pType )
@@ -410,7 +410,7 @@ public class GuiCarSelection : MonoBehaviour
 			break;
 		}
 
-		if( pUpgradeTicket.upgradeLevel >= 3 ||
+		if( pUpgradeTicket.upgradeLevel >= Market.TicketCarUpgrade.MaxLevel ||
 		   pUpgradeTicket.actualPrice > actualCoins )
 		{
 			
@@ -449,7 +449,7 @@ public class GuiCarSelection : MonoBehaviour
 	{
 		Market.TicketCarUpgrade pTicket = Market.Store.Instance.FindUpgradeTicket( _selectedCarType, pType );
 		
-		if( pTicket.upgradeLevel < 3 )
+		if( pTicket.upgradeLevel < Market.TicketCarUpgrade.MaxLevel )
 		{
 			Market.Store.Instance.buyCarUpgrade( pTicket );
 			

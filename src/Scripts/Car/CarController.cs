@@ -81,10 +81,10 @@ public class CarController : MonoBehaviour {
 			engine.upgrade(upgradeLevel);
 			
 			upgradeLevel = Store.Instance.FindUpgradeTicket(_carType , eUpgradeType.Brake).upgradeLevel;
-			breakSystem.upgrade(3);
+			breakSystem.upgrade(TicketCarUpgrade.MaxLevel);
 
 			upgradeLevel = Store.Instance.FindUpgradeTicket(_carType , eUpgradeType.Handling).upgradeLevel;
-			handling.upgrade(3);
+			handling.upgrade(TicketCarUpgrade.MaxLevel);
 		}
 	}
 
@@ -894,14 +894,14 @@ public class CarController : MonoBehaviour {
 		}
 		public float getMaxLevel()
 		{
-			float tmpCurrentStat = _maxRPM * ( 1 + 0.05f * 3);
+			float tmpCurrentStat = _maxRPM * ( 1 + 0.05f * TicketCarUpgrade.MaxLevel);
 
 			return  tmpCurrentStat * 0.01f;
 		}
 		public float getNextLevel()
 		{
 			int tmpCurrentLevel ;
-			if(upgradeLevel == 3)
+			if(upgradeLevel == TicketCarUpgrade.MaxLevel)
 			{
 				tmpCurrentLevel = upgradeLevel;
 			}
@@ -939,14 +939,14 @@ public class CarController : MonoBehaviour {
 		}
 		public float getMaxLevel()
 		{
-			float tmpCurrentStat = _breakForce + 2.5f * 3 ;
+			float tmpCurrentStat = _breakForce + 2.5f * TicketCarUpgrade.MaxLevel ;
 			
 			return  tmpCurrentStat ;
 		}
 		public float getNextLevel()
 		{
 			int tmpCurrentLevel ;
-			if(upgradeLevel == 3)
+			if(upgradeLevel == TicketCarUpgrade.MaxLevel)
 			{
 				tmpCurrentLevel = upgradeLevel;
 			}
@@ -983,14 +983,14 @@ public class CarController : MonoBehaviour {
 		}
 		public float getMaxLevel()
 		{
-			float tmpCurrentStat = _handlingForce + 2.5f * 3 ;
+			float tmpCurrentStat = _handlingForce + 2.5f * TicketCarUpgrade.MaxLevel ;
 			
 			return  tmpCurrentStat ;
 		}
 		public float getNextLevel()
 		{
 			int tmpCurrentLevel ;
-			if(upgradeLevel == 3)
+			if(upgradeLevel == TicketCarUpgrade.MaxLevel)
 			{
 				tmpCurrentLevel = upgradeLevel;
 			}
