@@ -607,8 +607,8 @@ public class Game : MonoBehaviour
 	//REVIVE
 	public void setRevive(){
 		
-		GameObject[] carhasla_pija = GameObject.FindGameObjectsWithTag("IACar");	
-		foreach(GameObject r in carhasla_pija){
+		GameObject[] iaCars = GameObject.FindGameObjectsWithTag("IACar");	
+		foreach(GameObject r in iaCars){
 			if(r.transform.parent==null)
 				Destroy(r);
 			

@@ -60,24 +60,24 @@ public class GuiModeSelection : MonoBehaviour {
 				
 				if( didHit ){
 					
-					GameObject val = hit.transform.gameObject;
+					GameObject target = hit.transform.gameObject;
 					
-					if(val.name == "btn_back") {
-						_ObjectPressed = val.transform.parent.gameObject;
+					if(target.name == "btn_back") {
+						_ObjectPressed = target.transform.parent.gameObject;
 						
-					} else if(val==_button_OneWay) {
-						_ObjectPressed = val.gameObject;
+					} else if(target==_button_OneWay) {
+						_ObjectPressed = target.gameObject;
 						
-					} else if(val==_button_TwoWay) {
-						_ObjectPressed = val.gameObject;
+					} else if(target==_button_TwoWay) {
+						_ObjectPressed = target.gameObject;
 						
-					}else if(val==_button_Race) {
-						_ObjectPressed = val.gameObject;
+					}else if(target==_button_Race) {
+						_ObjectPressed = target.gameObject;
 						
-					} else if(val==_button_Yes) {
-						_ObjectPressed = val.gameObject;
-					} else if(val==_button_No) {
-						_ObjectPressed = val.gameObject;
+					} else if(target==_button_Yes) {
+						_ObjectPressed = target.gameObject;
+					} else if(target==_button_No) {
+						_ObjectPressed = target.gameObject;
 					}
 				}
 				
@@ -97,25 +97,25 @@ public class GuiModeSelection : MonoBehaviour {
 				
 				if( didHit ){
 					
-					GameObject val = hit.transform.gameObject;
+					GameObject target = hit.transform.gameObject;
 					
-					if(val.name == "btn_back") {
+					if(target.name == "btn_back") {
 						Application.LoadLevel("SceneCarSelection");
 
-					}else if(val==_button_OneWay) {
+					}else if(target==_button_OneWay) {
 						Invoke("goOneWay",_TimerInvoke);
 						
-					} else if(val==_button_TwoWay) {
+					} else if(target==_button_TwoWay) {
 						Invoke("goTwoWay",_TimerInvoke);
 						
-					} else if(val==_button_Race) {
+					} else if(target==_button_Race) {
 						Invoke("goRace",_TimerInvoke);
 						
-					} else if(val==_button_Yes) {
+					} else if(target==_button_Yes) {
 						BxLib.BxAds.BxAds.GetInstance().OnRate(BxLib.BxAds.BxAds.GetInstance().GetStringProperty("market_url", "https://play.google.com/store/apps/details?id=com.example.trafficracer"));
 						BxLib.BxAds.BxAds.GetInstance().HasRated();
 						ClosePopUp();
-					} else if(val==_button_No) {
+					} else if(target==_button_No) {
 						ClosePopUp();
 					}
 				}
@@ -136,10 +136,10 @@ public class GuiModeSelection : MonoBehaviour {
 				
 				if( didHit ){
 					
-					GameObject val = hit.transform.gameObject;
+					GameObject target = hit.transform.gameObject;
 					
 					if(_ObjectPressed!=null&&
-					   val.transform.parent.name!=_ObjectPressed.name) {
+					   target.transform.parent.name!=_ObjectPressed.name) {
 						
 						_ObjectPressed = null;
 					}

@@ -16,13 +16,13 @@ public class GuiRevive : MonoBehaviour, BxLib.BxAds.IBXListener{
 		transform.localScale = new Vector3(Configuration.Instance.getScaleXFactor(),Configuration.Instance.getScaleYFactor(),1);
 
 		Game _game = GameObject.Find("Game").GetComponent<Game>();
-		bool _lastStock = Market.Store.Instance.FindCoin().Stock < 10000;
+		bool _notEnoughCoins = Market.Store.Instance.FindCoin().Stock < 10000;
 		bool _notAvailable = !BxLib.BxAds.BxAds.GetInstance().IsRewardedAdAvailableToShow();
-		if(_notAvailable && _lastStock) {
+		if(_notAvailable && _notEnoughCoins) {
 			goReviveNo();
 		} else if(_notAvailable) {
 			_btn_Yes_Video.GetComponent<EffectButton>().setBtnEnable(false);
-		} else if(_lastStock) {
+		} else if(_notEnoughCoins) {
 			_btn_Yes_Coins.GetComponent<EffectButton>().setBtnEnable(false);
 		}
 
@@ -75,8 +75,8 @@ public class GuiRevive : MonoBehaviour, BxLib.BxAds.IBXListener{
 				
 				if( didHit ){
 					
-					GameObject val = hit.transform.gameObject;
-					_ObjectPressed = val;
+					GameObject target = hit.transform.gameObject;
+					_ObjectPressed = target;
 				}
 			}
 		}
@@ -95,8 +95,8 @@ public class GuiRevive : MonoBehaviour, BxLib.BxAds.IBXListener{
 				
 				if( didHit ){
 					
-					GameObject val = hit.transform.gameObject;
-					switch (val.name){
+					GameObject target = hit.transform.gameObject;
+					switch (target.name){
 						
 					case "btn_reviveCoins_yes":
 						if(_btn_Yes_Coins.GetComponent<EffectButton>().getBtnEnable()) {
@@ -135,10 +135,10 @@ public class GuiRevive : MonoBehaviour, BxLib.BxAds.IBXListener{
 				
 				if( didHit ){
 					
-					GameObject val = hit.transform.gameObject;
+					GameObject target = hit.transform.gameObject;
 					
 					if(_ObjectPressed!=null&&
-					   val.name!=_ObjectPressed.name) {
+					   target.name!=_ObjectPressed.name) {
 						
 						_ObjectPressed = null;
 					}

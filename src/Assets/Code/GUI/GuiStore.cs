@@ -76,9 +76,9 @@ public class GuiStore : MonoBehaviour {
 				bool didHit = Physics.Raycast( ray, out hit, 10.0f, Layer);
 				if( didHit ){
 					
-					GameObject val = hit.transform.gameObject;
+					GameObject target = hit.transform.gameObject;
 					
-					switch (val.name){
+					switch (target.name){
 						
 					case "btn_buy1":
 						Market.Store.Instance.BuyCoins("coins1",20000f, new Market.TransactionHandler(buyCoinsSuccess));

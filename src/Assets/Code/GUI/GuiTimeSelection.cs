@@ -32,9 +32,9 @@ public class GuiTimeSelection : MonoBehaviour {
 				
 				if( didHit ){
 					
-					GameObject val = hit.transform.gameObject;
+					GameObject target = hit.transform.gameObject;
 					
-					switch (val.name){
+					switch (target.name){
 						
 					case "btn_day":
 						Configuration.Instance.setNightMode(false);

@@ -59,9 +59,9 @@ public class GuiUnlockAll : MonoBehaviour {
 				
 				if( didHit ){
 					
-					GameObject val = hit.transform.gameObject;
+					GameObject target = hit.transform.gameObject;
 					
-					switch (val.name){
+					switch (target.name){
 						
 					case "btn_unlock_no":
 						noBuy();
